@@ -72,6 +72,14 @@ namespace telviVel
         STOPPED = 3	//playback is stopped
     };
 
+    public enum ENGINE_STATE
+    {
+        IDLE = 0,	//the engine has no work
+        BUSY = 1,	//the engine is working
+        PAUSED = 2,	//the work is paused
+        STOPPED = 3	//the work has ended
+    };
+
     /// <summary>
     /// Values are powers of two (1, 2, 4), so editions can be combined as bit flags; a new edition
     /// should take 8, not 3.
