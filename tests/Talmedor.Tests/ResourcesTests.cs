@@ -15,6 +15,8 @@ namespace Talmedor.Tests
         public static TheoryData<Type, string[]> Parts = new TheoryData<Type, string[]>
         {
             { typeof(AppListener.Properties.Resources), new[] { "UploadInstructions" } },
+            { typeof(ExportIPodTabDll.Properties.Resources), new string[0] },
+            { typeof(ExportIPadTabDll.Properties.Resources), new string[0] },
         };
 
         [Theory]
