@@ -16,6 +16,9 @@ using System.Diagnostics;
 using System.Resources;
 using System.Threading;
 
+using ExportAdvancedFormatsTab = ExportHDFormatsTabDll.ExportHDTab;
+using ExportAdvancedFormatsTabList = ExportHDFormatsTabDll.ExportHDTabList;
+
 namespace ExportAdvancedFormatsTabDll
 {
     public partial class ShareAdvancedFormatsTab : Toolbox.AddonUserControl

@@ -16,7 +16,9 @@ namespace Talmedor.Tests
         {
             { typeof(AppListener.Properties.Resources), new[] { "UploadInstructions" } },
             { typeof(ExportIPodTabDll.Properties.Resources), new string[0] },
+            { typeof(ExportHDFormatsTabDll.Properties.Resources), new string[0] },
             { typeof(ExportIPadTabDll.Properties.Resources), new string[0] },
+            { typeof(ExportAdvancedFormatsTabDll.Properties.Resources), new string[0] },
         };
 
         [Theory]
