@@ -79,7 +79,7 @@ namespace ImportBridanexDll
 
                     ThumbImg = thumbImage;
 
-                    OnPropertyChanged( "SrcAlbumPath" );
+                    OnPropertyChanged( "StrAlbumPath" );
                 }
                 catch (System.Exception )
                 {

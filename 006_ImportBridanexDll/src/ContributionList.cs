@@ -79,7 +79,7 @@ namespace ImportBridanexDll
                 // thumbnail and raises notifications.
                 ThumbImg = thumbImage;
 
-                OnPropertyChanged( "SrcAlbumPath" );
+                OnPropertyChanged( "StrAlbumPath" );
             }
         }
 

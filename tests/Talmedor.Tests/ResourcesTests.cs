@@ -19,6 +19,7 @@ namespace Talmedor.Tests
             { typeof(ExportHDFormatsTabDll.Properties.Resources), new string[0] },
             { typeof(ExportIPadTabDll.Properties.Resources), new string[0] },
             { typeof(ExportAdvancedFormatsTabDll.Properties.Resources), new string[0] },
+            { typeof(ImportBridanexDll.Properties.Resources), new string[0] },
         };
 
         [Theory]
