@@ -114,7 +114,7 @@ namespace ExportIPodTabLib
 
         public bool IsQTExist()
         {
-            return IsProgramInstalled(QUICKTIME_PROGRAM);
+            return IsQuickTimeInstalled();
         }
 
         /// <summary>
