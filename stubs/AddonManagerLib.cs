@@ -35,8 +35,8 @@ namespace AddonManagerLib
     {
         #region Member variable definition
         /// <summary>
-        /// Title, description, id, second id (read when the id is 0x80000000) and whether the
-        /// add-on's writer needs QuickTime.
+        /// Title, description, id, second id (read when the id is 0x80000000), whether the
+        /// add-on's writer needs QuickTime, and the extension of the files it writes.
         /// </summary>
         private class Addon
         {
@@ -45,14 +45,16 @@ namespace AddonManagerLib
             public uint Id;
             public uint Id2;
             public bool NeedsQuickTime;
+            public string Extension;
 
-            public Addon(string sTitle, string sDescript, uint uId, uint uId2, bool bNeedsQuickTime)
+            public Addon(string sTitle, string sDescript, uint uId, uint uId2, bool bNeedsQuickTime, string sExtension)
             {
                 Title = sTitle;
                 Descript = sDescript;
                 Id = uId;
                 Id2 = uId2;
                 NeedsQuickTime = bNeedsQuickTime;
+                Extension = sExtension;
             }
         }
 
@@ -75,20 +77,20 @@ namespace AddonManagerLib
             {
                 m_addons = new Addon[]
                 {
-                    new Addon("AVC-HD", "High definition video for Blu-ray players and HD camcorders.", 0x100, 0, false),
-                    new Addon("MOV-HD", "High definition QuickTime movie.", 0x200, 0, true),
-                    new Addon("WMV-HD", "High definition Windows Media video.", 0x80000000, 0x1, false),
+                    new Addon("AVC-HD", "High definition video for Blu-ray players and HD camcorders.", 0x200, 0, false, ".m2ts"),
+                    new Addon("MOV-HD", "High definition QuickTime movie.", 0x100, 0, true, ".mov"),
+                    new Addon("WMV-HD", "High definition Windows Media video.", 0x80000000, 0x1, false, ".wmv"),
                 };
             }
             else
             {
                 m_addons = new Addon[]
                 {
-                    new Addon("H.264", "H.264 video for computers and players.", 0x1, 0, true),
-                    new Addon("MOV", "QuickTime movie.", 0x2, 0, true),
-                    new Addon("3GP", "Video for mobile phones.", 0x4, 0, true),
-                    new Addon("MP4", "MPEG-4 video.", 0x8, 0, true),
-                    new Addon("WMV", "Windows Media video.", 0x80000000, 0x2, false),
+                    new Addon("H.264", "H.264 video for computers and players.", 0x1, 0, true, ".mp4"),
+                    new Addon("MOV", "QuickTime movie.", 0x2, 0, true, ".mov"),
+                    new Addon("3GP", "Video for mobile phones.", 0x4, 0, true, ".3gp"),
+                    new Addon("MP4", "MPEG-4 video.", 0x8, 0, true, ".mp4"),
+                    new Addon("WMV", "Windows Media video.", 0x80000000, 0x2, false, ".wmv"),
                 };
             }
         }
@@ -149,8 +151,13 @@ namespace AddonManagerLib
             fSize = 0;
         }
 
+        /// <summary>
+        /// Both tabs create the add-on from this path right after asking for it, so entry uIndex
+        /// is handed to the add-on that is created next.
+        /// </summary>
         public void GetAddonUIPathAt(uint uIndex, out string sUIPath)
         {
+            ExportAddon.m_sNextExtension = m_addons[uIndex].Extension;
             sUIPath = typeof(ExportAddon).Assembly.Location;
         }
         #endregion

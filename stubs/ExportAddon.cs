@@ -18,7 +18,14 @@ namespace AddonManagerLib
         // Bits per second of each quality.
         private static readonly double[] BITRATES = { 12000000, 6000000, 2000000 };
         private readonly string m_sSettingsFile = Path.Combine(Path.GetTempPath(), "ExportAddon_" + Guid.NewGuid().ToString("N") + ".ini");
+        /// <summary>
+        /// The extension of the table entry that the add-on manager handed out last; each add-on
+        /// keeps the one it is created with.
+        /// </summary>
+        internal static string m_sNextExtension = ".mp4";
+        private readonly string m_sExtension = m_sNextExtension;
         private ComboBox m_cboQuality = new ComboBox();
+        private int m_nQuality = DEFAULT_QUALITY;
         private float m_fDuration;
         private uint m_uCuda;
         private uint m_uSupportFormat;
@@ -41,9 +48,12 @@ namespace AddonManagerLib
         {
         }
 
+        /// <summary>
+        /// Shows the quality the user chose last, the default until one is chosen.
+        /// </summary>
         public void InitSettings()
         {
-            m_cboQuality.SelectedIndex = DEFAULT_QUALITY;
+            m_cboQuality.SelectedIndex = m_nQuality;
         }
 
         public void SetTotalTalmedorDuration(float fDur)
@@ -61,7 +71,7 @@ namespace AddonManagerLib
 
         public string GetSaveExtension()
         {
-            return ".mp4";
+            return m_sExtension;
         }
 
         public string GetWriterCLSID()
@@ -105,6 +115,7 @@ namespace AddonManagerLib
 
         private void cboQuality_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            m_nQuality = m_cboQuality.SelectedIndex;
             OnSettingsUpdated();
         }
     }

@@ -1,7 +1,8 @@
 // Stand-in for the native device export engine (ExportIPodTabLib, ExportIPadTabLib) that the iPod
 // and iPad tabs drive: one plain implementation for both devices. It keeps the settings that the
 // tab gives it, writes them into a settings file, copies the finished movies into the device's
-// save folder, and looks for the jukebox software and QuickTime in the program folders.
+// save folder, logs usage in the temp folder, and looks for the jukebox software and QuickTime in
+// the program folders.
 using System;
 using System.IO;
 
@@ -161,8 +162,8 @@ namespace ExportIPodTabLib
         }
 
         /// <summary>
-        /// Copies every queued file into the save folder; the error code counts the files that
-        /// could not be copied.
+        /// Copies every queued file into the save folder; a file that already is there counts as
+        /// exported. The error code counts the files that are missing or could not be copied.
         /// </summary>
         public void StartExport()
         {
@@ -170,9 +171,18 @@ namespace ExportIPodTabLib
             m_nExportErrorCode = 0;
             foreach (string sPath in m_exportFiles)
             {
+                string sTarget = Path.Combine(sFolder, Path.GetFileName(sPath));
+                if (string.Equals(Path.GetFullPath(sPath), Path.GetFullPath(sTarget), StringComparison.OrdinalIgnoreCase))
+                {
+                    if (!File.Exists(sPath))
+                    {
+                        m_nExportErrorCode++;
+                    }
+                    continue;
+                }
                 try
                 {
-                    File.Copy(sPath, Path.Combine(sFolder, Path.GetFileName(sPath)), true);
+                    File.Copy(sPath, sTarget, true);
                 }
                 catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
                 {
@@ -186,9 +196,13 @@ namespace ExportIPodTabLib
             return m_nExportErrorCode;
         }
 
+        /// <summary>
+        /// Appends a line to the stand-in's own usage log beside its settings file; nothing is
+        /// written into the path given.
+        /// </summary>
         public void LogUsageProfile(uint nTalmedorCount, string sFilePath)
         {
-            File.AppendAllText(sFilePath, m_sDevice + " export: " + nTalmedorCount + " talmedor(s)" + Environment.NewLine);
+            File.AppendAllText(Path.Combine(Path.GetTempPath(), "Export" + m_sDevice + "Usage.log"), m_sDevice + " export: " + nTalmedorCount + " talmedor(s), " + sFilePath + Environment.NewLine);
         }
         #endregion
     }

@@ -2,7 +2,8 @@
 // ImportPicturesWin drives. The service can't be had: MVImportBridanexAddonClass serves one album
 // (index 0) from a local folder that stands in for the cloud album. Its contributions are the
 // folder's image files in name order; thumbnails and imported files are copied in the background.
-// A local folder has no network, so it never reports a network problem and opens no connection.
+// It opens no connection; a failed copy is reported through the network flag with error 1 (not 10,
+// which ends the import), so the dialog goes on with the next file.
 using System;
 using System.IO;
 using System.Linq;

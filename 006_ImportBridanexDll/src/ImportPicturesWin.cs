@@ -147,12 +147,17 @@ namespace ImportBridanexDll
 
         }
         /// <summary>
-        /// Closing by any route stops the import timer and resets the counters, so a late tick
-        /// cannot act on a closed dialog.
+        /// Closing by any route stops the import timer, ends a running download and resets the
+        /// counters, so a late tick cannot act on a closed dialog and the next import starts anew.
         /// </summary>
         private void progressDialog_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             m_progressTimer.Stop();
+            if (m_bCurrentFileDownloading)
+            {
+                m_bCurrentFileDownloading = false;
+                m_ImportBridanexAddon.CancelDownloadThumbnailThead1();
+            }
             m_lFileCount = 0;
             m_lCounter = 0;
         }

@@ -46,7 +46,10 @@ namespace AddonHost
             {
                 uint uError;
                 tab.GetErrorCode(out uError);
-                MessageBox.Show(this, "Error code: " + uError, PRODUCT_NAME);
+                if (uError != 0)
+                {
+                    MessageBox.Show(this, "Error code: " + uError, PRODUCT_NAME);
+                }
                 return;
             }
 
