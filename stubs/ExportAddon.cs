@@ -25,7 +25,6 @@ namespace AddonManagerLib
         internal static string m_sNextExtension = ".mp4";
         private readonly string m_sExtension = m_sNextExtension;
         private ComboBox m_cboQuality = new ComboBox();
-        private int m_nQuality = DEFAULT_QUALITY;
         private float m_fDuration;
         private uint m_uCuda;
         private uint m_uSupportFormat;
@@ -49,11 +48,15 @@ namespace AddonManagerLib
         }
 
         /// <summary>
-        /// Shows the quality the user chose last, the default until one is chosen.
+        /// Selects the default quality until one is chosen; the list keeps the user's choice when
+        /// the tab loads again.
         /// </summary>
         public void InitSettings()
         {
-            m_cboQuality.SelectedIndex = m_nQuality;
+            if (m_cboQuality.SelectedIndex < 0)
+            {
+                m_cboQuality.SelectedIndex = DEFAULT_QUALITY;
+            }
         }
 
         public void SetTotalTalmedorDuration(float fDur)
@@ -115,7 +118,6 @@ namespace AddonManagerLib
 
         private void cboQuality_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            m_nQuality = m_cboQuality.SelectedIndex;
             OnSettingsUpdated();
         }
     }
