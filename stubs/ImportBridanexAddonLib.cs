@@ -3,7 +3,7 @@
 // (index 0) from a local folder that stands in for the cloud album. Its contributions are the
 // folder's image files in name order; thumbnails and imported files are copied in the background.
 // It opens no connection; a failed copy is reported through the network flag with error 1 (not 10,
-// which ends the import), so the dialog goes on with the next file.
+// a lost connection), and the dialog ends the import with its message.
 using System;
 using System.IO;
 using System.Linq;
@@ -172,8 +172,8 @@ namespace ImportBridanexAddonLib
 
         /// <summary>
         /// The percentage of the file's bytes copied so far. A copy that fails is reported with
-        /// the failure flag and ERROR_COPY_FAILED, which is no network error, so the dialog goes on
-        /// with the next file.
+        /// the failure flag and ERROR_COPY_FAILED, which is no network error, and the dialog ends
+        /// the import.
         /// </summary>
         public void GetCurrentDownloadProgress(out uint uPercent, out bool bNoNetwork)
         {

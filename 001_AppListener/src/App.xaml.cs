@@ -221,9 +221,9 @@ namespace AppListener
             }
             else if (language.StartsWith("pt"))
             {
-                // The comparison is case-sensitive: only lowercase "pt-br" gives pt-BR, while
-                // "pt-BR" gives pt-PT.
-                if (language == "pt-br")
+                // The comparison ignores case, so "pt-br" and the culture name "pt-BR" both give
+                // pt-BR.
+                if (string.Equals(language, "pt-br", StringComparison.OrdinalIgnoreCase))
                 {
                     Thread.CurrentThread.CurrentUICulture = new CultureInfo("pt-BR", false);
                 }

@@ -41,6 +41,7 @@ namespace ExportIPodTabDll
         bool m_bIsForJaldevia = false;
         private uint m_uErrorCode = 0;
         private DispatcherTimer m_Timer = new DispatcherTimer();
+        private System.Windows.Forms.WebBrowser m_guideBrowser = null;
         string m_sProductName = "talmedor Reveal";
         private uint _uSupportFormat = 8; // 2: share, 4: export, 8: upload
         #endregion
@@ -424,9 +425,13 @@ namespace ExportIPodTabDll
                 sUrl += "&w=" + m_sOemvarid;
             }
 
-            System.Windows.Forms.WebBrowser web = new System.Windows.Forms.WebBrowser();
-            // true asks for a new browser window instead of navigating inside this unseen control.
-            web.Navigate(sUrl, true);
+            // One unseen control serves every click; true asks for a new browser window instead
+            // of navigating inside it.
+            if (m_guideBrowser == null)
+            {
+                m_guideBrowser = new System.Windows.Forms.WebBrowser();
+            }
+            m_guideBrowser.Navigate(sUrl, true);
         }
 
         private void hypLinkSavedLoc_Click(object sender, RoutedEventArgs e)
@@ -496,6 +501,8 @@ namespace ExportIPodTabDll
         #region Setup dispatch timer
         private void SetupTimer()
         {
+            // Tab_Loaded runs on every load; removing the handler first keeps it attached once.
+            m_Timer.Tick -= new EventHandler(UpdateTimer);
             m_Timer.Tick += new EventHandler(UpdateTimer);
             m_Timer.Interval = new TimeSpan(0, 0, 0, 0, 10);
         }

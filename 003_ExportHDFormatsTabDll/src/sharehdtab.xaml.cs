@@ -207,13 +207,11 @@ namespace ExportHDFormatsTabDll
             }
 
 
-            // The add-on's own check is invoked but its result is not consulted. The tab returns
-            // true once the method exists and has run, and false when the add-on lacks it.
+            // The tab returns the add-on's own check, and false when the add-on lacks it.
             MethodInfo m2 = objType.GetMethod("CheckBeforeStartSave");
             if (m2 != null)
             {
-                m2.Invoke(objOption, null);
-                return true;
+                return (bool)m2.Invoke(objOption, null);
             }
             return false;
         }
@@ -467,6 +465,8 @@ namespace ExportHDFormatsTabDll
 
         private void ExportHDTabDll_Loaded(object sender, RoutedEventArgs e)
         {
+            // Loaded runs on every load; removing the handler first keeps it attached once.
+            m_timer.Tick -= new EventHandler(UpdateTimer);
             m_timer.Tick += new EventHandler(UpdateTimer);
             // The delay is 10 ms, so the work runs almost immediately but from the dispatcher
             // queue.
@@ -636,9 +636,9 @@ namespace ExportHDFormatsTabDll
                     }
                 }
 
-                // This runs even when the add-on was filtered out or produced no row. It then
-                // marks the last row added so far, or leaves -1 if none was added.
-                if (uAddonId == 0x00000200)
+                // Marks the row just added for this add-on; an add-on that produced no row marks
+                // none.
+                if (uAddonId == 0x00000200 && m_arAddonsIndex.Contains(a))
                 {
                     savedFormatIndex = listboxExportHD.Items.Count - 1;
                 }

@@ -31,6 +31,7 @@ namespace ExportIPadTabDll
 
         //using timer to let firstloaded event return faster
         private DispatcherTimer m_Timer = new DispatcherTimer();
+        private System.Windows.Forms.WebBrowser m_guideBrowser = null;
 
         private string m_sOemvarid;
         private string m_sSaveFolder;
@@ -365,10 +366,13 @@ namespace ExportIPadTabDll
                 link += System.Convert.ToString(lang);
                 link += "&w=" + m_sOemvarid;
             }
-            System.Windows.Forms.WebBrowser webbrower = new System.Windows.Forms.WebBrowser();
-            // Passing true opens the link in a separate browser window rather than in this
-            // unattached control.
-            webbrower.Navigate(link, true);
+            // One unattached control serves every click; passing true opens the link in a
+            // separate browser window rather than in it.
+            if (m_guideBrowser == null)
+            {
+                m_guideBrowser = new System.Windows.Forms.WebBrowser();
+            }
+            m_guideBrowser.Navigate(link, true);
         }
 
         private void hypLinkSavedLoc_Click(object sender, RoutedEventArgs e)

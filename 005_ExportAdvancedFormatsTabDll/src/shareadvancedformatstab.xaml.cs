@@ -279,6 +279,8 @@ namespace ExportAdvancedFormatsTabDll
 
         private void ShareAdvancedFormatsTab_Loaded(object sender, RoutedEventArgs e)
         {
+            // Loaded runs on every load; removing the handler first keeps it attached once.
+            m_timer.Tick -= new EventHandler(UpdateTimer);
             m_timer.Tick += new EventHandler(UpdateTimer);
             m_timer.Interval = new TimeSpan(0, 0, 0, 0, 10); //10 milliseconds
             m_timer.Start(); // Start the timer
@@ -733,11 +735,10 @@ namespace ExportAdvancedFormatsTabDll
             }
             MethodInfo myCheckBeforeStartExport = settingType.GetMethod("CheckBeforeStartSave");
 
-            // True means the add-on exposes CheckBeforeStartSave and it ran without throwing.
+            // The add-on's own CheckBeforeStartSave decides where it exposes one.
             if (null != myCheckBeforeStartExport)
             {
-                myCheckBeforeStartExport.Invoke(settingsUI, null);
-                return true;
+                return (bool)myCheckBeforeStartExport.Invoke(settingsUI, null);
             }
 
             MessageBox.Show(ExportAdvancedFormatsTabDll.Properties.Resources.ShareAdvancedFormatsTabFailCheckingMessageBoxMessage, m_sProductName);

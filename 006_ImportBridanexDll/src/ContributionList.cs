@@ -59,9 +59,13 @@ namespace ImportBridanexDll
                 catch (Exception e)
                 {
                     MessageBox.Show( e.Message );
-                    // If the previous path is null, as in the constructor, or is also invalid,
-                    // this throws out of the setter.
-                    thumbImage.UriSource = new Uri( sTmp );
+                    // A previous path that is null, as in the constructor, or also invalid sets no
+                    // source, so EndInit below fails and reports it.
+                    Uri previousUri;
+                    if (Uri.TryCreate( sTmp, UriKind.Absolute, out previousUri ))
+                    {
+                        thumbImage.UriSource = previousUri;
+                    }
                 }
                 
 

@@ -590,18 +590,14 @@ namespace ImportBridanexDll
                     int nLastError = 0;
                     m_ImportBridanexAddon.GetLastError(out nLastError);
 
-                    // Only error code 10 ends the import with a message. With any other code the
-                    // flag is cleared and the timer restarts, so the next tick moves on to the
-                    // next file.
-                    if (10 == nLastError)
-                    {
-                        m_lFileCount = 0;
-                        m_lCounter = 0;
-                        progressDialog.Close();
+                    // A failed download ends the import with a message, as a failed start does:
+                    // error code 10 is a lost connection, any other code an unavailable service.
+                    m_lFileCount = 0;
+                    m_lCounter = 0;
+                    progressDialog.Close();
 
-                        System.Windows.MessageBox.Show(this, ImportBridanexDll.Properties.Resources.ExportWebTabDllLoginError3, m_sProductName);
-                        return;
-                    }
+                    System.Windows.MessageBox.Show(this, 10 == nLastError ? ImportBridanexDll.Properties.Resources.ExportWebTabDllLoginError3 : ImportBridanexDll.Properties.Resources.ExportWebTabDllLoginError4, m_sProductName);
+                    return;
                 }
                 else
                 {
@@ -947,10 +943,11 @@ namespace ImportBridanexDll
             {
                 case Key.Escape:
                     e.Handled = true;
-                    // Unlike Cancel, Esc does not cancel the thumbnail workers that are running.
+                    // Like Cancel, Esc also cancels the thumbnail workers that are running.
                     m_ExitState = 2;
                     m_thumbnailTimer.Stop();
                     m_checkConnectionTimer.Stop();
+                    CleanDownloadThumbnailsThreads();
                     Close();
                     break;
             }
