@@ -71,7 +71,7 @@ namespace AppListener
                     this.Resources.MergedDictionaries.Add((ResourceDictionary)Application.LoadComponent(new System.Uri("Skins/aP70.xaml", System.UriKind.Relative)));
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 Shutdown();
                 return;
@@ -99,40 +99,40 @@ namespace AppListener
         private bool ParseCommandLine(StartupEventArgs args)
         {
 
-            int k, q, m, n, p, r;
+            int nColon;
             for (int i = 0; i < args.Args.Length; i++)
             {
                 if (args.Args[i].Contains("-lang:"))
                 {
                     // -lang and -pid split at the last colon, so "-lang:zh-TW" gives "zh-TW".
-                    k = args.Args[i].LastIndexOf(":");
-                    _sLang = args.Args[i].Substring(k + 1, args.Args[i].Length - (k + 1));
+                    nColon = args.Args[i].LastIndexOf(":");
+                    _sLang = args.Args[i].Substring(nColon + 1, args.Args[i].Length - (nColon + 1));
                 }
                 else if (args.Args[i].Contains("-pid:"))
                 {
-                    q = args.Args[i].LastIndexOf(":");
+                    nColon = args.Args[i].LastIndexOf(":");
                     // A value that is not a number throws here, during startup.
-                    _nSpyProc = int.Parse(args.Args[i].Substring(q + 1, args.Args[i].Length - (q + 1)));
+                    _nSpyProc = int.Parse(args.Args[i].Substring(nColon + 1, args.Args[i].Length - (nColon + 1)));
                 }
                 else if (args.Args[i].Contains("-url:"))
                 {
-                    m = args.Args[i].IndexOf(":");
-                    _sUploadURL = args.Args[i].Substring(m + 1, args.Args[i].Length - (m + 1));
+                    nColon = args.Args[i].IndexOf(":");
+                    _sUploadURL = args.Args[i].Substring(nColon + 1, args.Args[i].Length - (nColon + 1));
                 }
                 else if (args.Args[i].Contains("-logdir:"))
                 {
-                    n = args.Args[i].IndexOf(":");
-                    _sLogFolder = args.Args[i].Substring(n + 1, args.Args[i].Length - (n + 1));
+                    nColon = args.Args[i].IndexOf(":");
+                    _sLogFolder = args.Args[i].Substring(nColon + 1, args.Args[i].Length - (nColon + 1));
                 }
                 else if (args.Args[i].Contains("-appname:"))
                 {
-                    p = args.Args[i].IndexOf(":");
-                    _sAppName = args.Args[i].Substring(p + 1, args.Args[i].Length - (p + 1));
+                    nColon = args.Args[i].IndexOf(":");
+                    _sAppName = args.Args[i].Substring(nColon + 1, args.Args[i].Length - (nColon + 1));
                 }
                 else if (args.Args[i].Contains("-family:"))
                 {
-                    r = args.Args[i].IndexOf(":");
-                    _sFamily = args.Args[i].Substring(r + 1, args.Args[i].Length - (r + 1));
+                    nColon = args.Args[i].IndexOf(":");
+                    _sFamily = args.Args[i].Substring(nColon + 1, args.Args[i].Length - (nColon + 1));
                 }
                 else if (args.Args[i].Contains("-noclear"))
                 {
@@ -302,10 +302,10 @@ namespace AppListener
             bool bProcAlive = false;
             try
             {
-                Process spyProcess = Process.GetProcessById(_nSpyProc);
+                Process.GetProcessById(_nSpyProc);
                 bProcAlive = true;
             }
-            catch (System.ArgumentException e)
+            catch (System.ArgumentException)
             {
                 // whatever is listening is no longer alive, so don't try to listen anymore
             }
@@ -345,7 +345,7 @@ namespace AppListener
                 {
                     System.IO.Directory.Delete(sDir, true);
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     // don't care
                 }

@@ -64,7 +64,7 @@ namespace AppListener
             {
                 File.WriteAllText(Path.Combine(_sFolder, "message.txt"), txtContent.Text);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
 
@@ -145,7 +145,7 @@ namespace AppListener
 
             TextBlock text = new TextBlock();
             text.Foreground = (Brush)Application.Current.Resources["CommonSelectionForegroundBrush"];
-            if ((FontFamily)Application.Current.Resources["CommonFontFamily"] != null)
+            if (Application.Current.Resources["CommonFontFamily"] != null)
                 text.FontFamily = (FontFamily)Application.Current.Resources["CommonFontFamily"];                    
             text.FontSize += 5;
             text.TextWrapping = TextWrapping.Wrap;
