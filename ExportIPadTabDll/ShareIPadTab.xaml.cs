@@ -466,7 +466,7 @@ namespace ExportIPadTabDll
 
             // The panel is shown only when the engine reports CUDA and the format is QT. The box
             // then starts checked, so acceleration defaults on.
-            if ((uint)0 == bHasCuda
+            if (0 == bHasCuda
                 || WS_SUPPORT_QT != _uSupportFormat)
             {
                 CudaPanel.Visibility = System.Windows.Visibility.Collapsed;

@@ -226,21 +226,21 @@ namespace ExportIPodTabDll
                 return;
             }
 
-            int j = m_talmedorList.Count;
+            int nNumOfFiles = m_talmedorList.Count;
             // An empty list returns before the engine's file list is touched, so files queued
             // earlier stay there.
-            if (0 >= j)
+            if (0 >= nNumOfFiles)
             {
                 return;
             }
-            int k = 0;
+            int i = 0;
 
             // Cleared first so files from an earlier export are not sent again.
             iPodEngine.m_ExportIPodTab.ClearExportFiles();
 
-            for (k = 0; k < j; k++)
+            for (i = 0; i < nNumOfFiles; i++)
             {
-                iPodEngine.m_ExportIPodTab.AddExportFile(m_talmedorList[k].ToString());
+                iPodEngine.m_ExportIPodTab.AddExportFile(m_talmedorList[i].ToString());
             }
             iPodEngine.m_ExportIPodTab.StartExport();
 
@@ -420,7 +420,7 @@ namespace ExportIPodTabDll
 
                 sUrl = STRITUNESGUIDEURI;
 
-                int LCID = (int)Thread.CurrentThread.CurrentUICulture.LCID;
+                int LCID = Thread.CurrentThread.CurrentUICulture.LCID;
                 sUrl += Convert.ToString(LCID);
                 sUrl += "&w=" + m_sOemvarid;
             }
