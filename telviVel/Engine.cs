@@ -7,7 +7,7 @@ using mvSAPI = MvAppSDKLib.MvSkinAPI;
 namespace telviVel
 {
     /// <summary>
-    /// TalmedorEventHander is a handler function prototype for talmedor Engine events.
+    /// TalmedorEventHandler is a handler function prototype for talmedor Engine events.
     /// </summary>
     /// <param name="nState">Engine state after this event</param>
     public delegate void TalmedorEventHandler(ENGINE_STATE nState);
