@@ -186,10 +186,10 @@ namespace ExportHDFormatsTabDll
             MethodInfo mGetTalmedorSz = objType.GetMethod("GetEstimateTalmedorSize");
             if (mGetTalmedorSz != null)
             {
-                double fSizeInMB = 0;
+                double fSizeInBytes = 0;
                 Object ret = mGetTalmedorSz.Invoke(objOption, null);
 
-                fSizeInMB = Convert.ToDouble(ret);
+                fSizeInBytes = Convert.ToDouble(ret);
 
                 // Free space is queried for the root of the output path, e.g. "C:\" for
                 // "C:\Videos".
@@ -198,9 +198,9 @@ namespace ExportHDFormatsTabDll
 
                 GetDiskFreeSpaceEx(pszDrive, out i64FreeBytesToCaller, out i64TotalBytes, out i64FreeBytes);
 
-                if ((double)i64FreeBytesToCaller < fSizeInMB)
+                if (i64FreeBytesToCaller < fSizeInBytes)
                 {
-                    ulong uSpace = (ulong)fSizeInMB - i64FreeBytesToCaller;
+                    ulong uSpace = (ulong)fSizeInBytes - i64FreeBytesToCaller;
                     ShowMessageBox(uSpace);
                     return false;
                 }
@@ -598,7 +598,7 @@ namespace ExportHDFormatsTabDll
                 // Only the first exported type that has an IsHDAddon method is used: it is
                 // instantiated and the loop breaks. If no type has that method, the add-on gets no
                 // row and no entry in any of the three lists.
-                for (int nIndexDll = 0, i = 0; i < types.GetLength(nIndexDll); ++i)
+                for (int i = 0; i < types.Length; ++i)
                 {
                     MethodInfo m = types[i].GetMethod("IsHDAddon");
                     if (m != null)
@@ -630,7 +630,7 @@ namespace ExportHDFormatsTabDll
                         NumberFormatInfo objformat = new NumberFormatInfo();
                         objformat.NumberDecimalDigits = 2;
                         string sSize = fTalmedorSize.ToString("f", objformat);
-	                    m_ExportHDTabList.Add(new ExportHDTab(title, desc, sSize, bEnable, (UserControl)usrCtrl));
+	                    m_ExportHDTabList.Add(new ExportHDTab(title, desc, sSize, bEnable, usrCtrl));
                         m_arAddonsIndex.Add(a);
                         break;
                     }
@@ -678,7 +678,6 @@ namespace ExportHDFormatsTabDll
 
         private void usrCtrl_SettingsUpdated(object sender, EventArgs e)
         {
-            AddonUserControl usrCtrl = (AddonUserControl)sender;
             UpdateEstSize();
         }
 
