@@ -211,10 +211,9 @@ namespace ExportAdvancedFormatsTabDll
 
             // check if any type has the method IsComputerAddon
             Type[] types = oUIModuleAssembly.GetExportedTypes();
-            // nUIClassIndex stays 0, so GetLength(0) is just types.Length. Only the first exported
-            // type with IsComputerAddon is used, because the loop returns after adding it. If no
-            // type has it, the add-on is left out of all three lists.
-            for (int nUIClassIndex = 0, nUITypeNum = 0; nUITypeNum < types.GetLength(nUIClassIndex); nUITypeNum++)
+            // Only the first exported type with IsComputerAddon is used, because the loop returns
+            // after adding it. If no type has it, the add-on is left out of all three lists.
+            for (int nUITypeNum = 0; nUITypeNum < types.Length; nUITypeNum++)
             {
                 if (null != types[nUITypeNum].GetMethod("IsComputerAddon"))
                 {
@@ -273,7 +272,6 @@ namespace ExportAdvancedFormatsTabDll
 
         void usrCtrl_SettingsUpdated(object sender, EventArgs e)
         {
-            AddonUserControl sharedAddon = (AddonUserControl)sender;
             UpdateEstSize();
         }
 
@@ -463,11 +461,11 @@ namespace ExportAdvancedFormatsTabDll
 
         private void UpdateOptionUIs()
         {
-            if (m_OptionsList != null && m_OptionsList != null)
+            if (m_OptionsList != null)
             {
-                int nSelectedOptions = m_OptionsList.Count;
+                int nNumOptions = m_OptionsList.Count;
                 int i = 0;
-                for (i = 0; i < nSelectedOptions; i++)
+                for (i = 0; i < nNumOptions; i++)
                 {
                     UpdateOptionUI(i);
                 }
@@ -479,10 +477,10 @@ namespace ExportAdvancedFormatsTabDll
             object settingsUI = m_OptionsList[i];
 
             Type settingType = settingsUI.GetType();
-            MethodInfo isZedOutput = settingType.GetMethod("InitSettings");
-            if (null != isZedOutput)
+            MethodInfo myInitSettings = settingType.GetMethod("InitSettings");
+            if (null != myInitSettings)
             {
-                isZedOutput.Invoke(settingsUI, null);
+                myInitSettings.Invoke(settingsUI, null);
             }
         }
 
@@ -490,9 +488,9 @@ namespace ExportAdvancedFormatsTabDll
         {
             if (m_OptionsList != null)
             {
-                int nSelectedOptions = m_OptionsList.Count;
+                int nNumOptions = m_OptionsList.Count;
                 int i = 0;
-                for (i = 0; i < nSelectedOptions; i++)
+                for (i = 0; i < nNumOptions; i++)
                 {
                     object settingsUI = m_OptionsList[i];
 
@@ -529,18 +527,18 @@ namespace ExportAdvancedFormatsTabDll
         {
             if (m_OptionsList != null)
             {
-                int nSelectedOptions = m_OptionsList.Count;
+                int nNumOptions = m_OptionsList.Count;
                 int i = 0;
-                for (i = 0; i < nSelectedOptions; i++)
+                for (i = 0; i < nNumOptions; i++)
                 {
                     object settingsUI = m_OptionsList[i];
 
                     Type settingType = settingsUI.GetType();
-                    MethodInfo SetTalmedorAspectInfo = settingType.GetMethod("SetTalmedorAspectInfo");
-                    if (null != SetTalmedorAspectInfo)
+                    MethodInfo mySetTalmedorAspectInfo = settingType.GetMethod("SetTalmedorAspectInfo");
+                    if (null != mySetTalmedorAspectInfo)
                     {
                         object[] oArgs = { m_nAspectRatioType };
-                        SetTalmedorAspectInfo.Invoke(settingsUI, oArgs);
+                        mySetTalmedorAspectInfo.Invoke(settingsUI, oArgs);
                     }
                 }
             }
@@ -562,7 +560,7 @@ namespace ExportAdvancedFormatsTabDll
             string drivername = System.IO.Path.GetPathRoot(this.txtOutputPath.Text);
             ulong uFreeBytesAvailable, uTotalNumberOfBytes, uTotalNumberOfFreeBytes;
 
-            int result = GetDiskFreeSpaceEx(drivername,
+            GetDiskFreeSpaceEx(drivername,
                                      out uFreeBytesAvailable,
                                      out uTotalNumberOfBytes,
                                      out uTotalNumberOfFreeBytes);
@@ -641,9 +639,9 @@ namespace ExportAdvancedFormatsTabDll
                 return false;
             }
 
-            int nSelectedOptions = m_OptionsList.Count;
+            int nNumOptions = m_OptionsList.Count;
 
-            if (m_nSelectedOption >= nSelectedOptions)
+            if (m_nSelectedOption >= nNumOptions)
             {
                 MessageBox.Show(ExportAdvancedFormatsTabDll.Properties.Resources.ShareAdvancedFormatsTabNotValidOptionMessageBoxMessage, m_sProductName);
                 return false;
@@ -699,21 +697,21 @@ namespace ExportAdvancedFormatsTabDll
             }
 
             {
-                MethodInfo fpsenable = settingType.GetMethod("SetSupportFormat");
-                if (null != fpsenable)
+                MethodInfo mySetSupportFormat = settingType.GetMethod("SetSupportFormat");
+                if (null != mySetSupportFormat)
                 {
                     object[] oArgs = { _uSupportFormat };
-                    fpsenable.Invoke(settingsUI, oArgs);
+                    mySetSupportFormat.Invoke(settingsUI, oArgs);
                 }
             }
 
             //Check if disk full
             {
-                MethodInfo mySetEstimateTalmedorSize = settingType.GetMethod("GetEstimateTalmedorSize");
-                if (null != mySetEstimateTalmedorSize)
+                MethodInfo myGetEstimateTalmedorSize = settingType.GetMethod("GetEstimateTalmedorSize");
+                if (null != myGetEstimateTalmedorSize)
                 {
                     double EstimateSize = 0.0;
-                    object Est = mySetEstimateTalmedorSize.Invoke(settingsUI, null);
+                    object Est = myGetEstimateTalmedorSize.Invoke(settingsUI, null);
                     EstimateSize = System.Convert.ToDouble(Est);
 
                     //Check if not enough space in selected disk
@@ -733,12 +731,12 @@ namespace ExportAdvancedFormatsTabDll
                     }
                 }
             }
-            MethodInfo myCheckBeforeStartExport = settingType.GetMethod("CheckBeforeStartSave");
+            MethodInfo myCheckBeforeStartSave = settingType.GetMethod("CheckBeforeStartSave");
 
             // The add-on's own CheckBeforeStartSave decides where it exposes one.
-            if (null != myCheckBeforeStartExport)
+            if (null != myCheckBeforeStartSave)
             {
-                return (bool)myCheckBeforeStartExport.Invoke(settingsUI, null);
+                return (bool)myCheckBeforeStartSave.Invoke(settingsUI, null);
             }
 
             MessageBox.Show(ExportAdvancedFormatsTabDll.Properties.Resources.ShareAdvancedFormatsTabFailCheckingMessageBoxMessage, m_sProductName);
@@ -807,9 +805,9 @@ namespace ExportAdvancedFormatsTabDll
                 return;
             }
 
-            int nSelectedOptions = m_OptionsList.Count;
+            int nNumOptions = m_OptionsList.Count;
 
-            if (m_nSelectedOption >= nSelectedOptions)
+            if (m_nSelectedOption >= nNumOptions)
             {
                 MessageBox.Show(ExportAdvancedFormatsTabDll.Properties.Resources.ShareAdvancedFormatsTabNotValidOptionMessageBoxMessage, m_sProductName);
                 sPath = "";
@@ -852,9 +850,9 @@ namespace ExportAdvancedFormatsTabDll
                 return;
             }
 
-            int nSelectedOptions = m_OptionsList.Count;
+            int nNumOptions = m_OptionsList.Count;
 
-            if (m_nSelectedOption >= nSelectedOptions)
+            if (m_nSelectedOption >= nNumOptions)
             {
                 MessageBox.Show(ExportAdvancedFormatsTabDll.Properties.Resources.ShareAdvancedFormatsTabNotValidOptionMessageBoxMessage, m_sProductName);
                 sExtension = "";
@@ -894,9 +892,9 @@ namespace ExportAdvancedFormatsTabDll
                 return;
             }
 
-            int nSelectedOptions = m_OptionsList.Count;
+            int nNumOptions = m_OptionsList.Count;
 
-            if (m_nSelectedOption >= nSelectedOptions)
+            if (m_nSelectedOption >= nNumOptions)
             {
                 MessageBox.Show(ExportAdvancedFormatsTabDll.Properties.Resources.ShareAdvancedFormatsTabNotValidOptionMessageBoxMessage, m_sProductName);
                 sWriterCLSID = "";
@@ -932,9 +930,9 @@ namespace ExportAdvancedFormatsTabDll
                 return;
             }
 
-            int nSelectedOptions = m_OptionsList.Count;
+            int nNumOptions = m_OptionsList.Count;
 
-            if (m_nSelectedOption >= nSelectedOptions)
+            if (m_nSelectedOption >= nNumOptions)
             {
                 return;
             }
@@ -942,11 +940,11 @@ namespace ExportAdvancedFormatsTabDll
             object settingsUI = m_OptionsList[m_nSelectedOption];
 
             Type settingType = settingsUI.GetType();
-            MethodInfo LogUsageProfile = settingType.GetMethod("LogUsageProfile");
-            if (null != LogUsageProfile)
+            MethodInfo myLogUsageProfile = settingType.GetMethod("LogUsageProfile");
+            if (null != myLogUsageProfile)
             {
                 object[] oArgs = { nTalmedorCount, bstFilePath };
-                LogUsageProfile.Invoke(settingsUI, oArgs);
+                myLogUsageProfile.Invoke(settingsUI, oArgs);
             }
         }
 
