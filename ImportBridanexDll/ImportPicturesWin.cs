@@ -60,7 +60,7 @@ namespace ImportBridanexDll
             m_Contributions = (ContributionList)this.Resources["ContributionList"];
 
             // Create DefaultSaveFolder
-            string DefaultSaveFolder = @Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
+            string DefaultSaveFolder = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
             // The album name, with characters not allowed in paths removed, is appended to this
             // folder in SetAlbumName.
             m_DefaultSaveFolder = DefaultSaveFolder + @"\muvee Cloud";
@@ -93,24 +93,24 @@ namespace ImportBridanexDll
             // Characters Windows forbids in file names are removed one at a time, so the album
             // name can be used as a folder. For example, "a/b:c" becomes "abc".
             char[] remove ={ '\\', '/', ':', '*', '?', '\"', '<', '>', '|' };
-            string driveWithoutSlash = m_AlbumName;
-            int index = driveWithoutSlash.IndexOfAny(remove);
+            string albumFolderName = m_AlbumName;
+            int index = albumFolderName.IndexOfAny(remove);
             while (index >= 0)
             {
                 if (index == 0)
                 {
-                    driveWithoutSlash = driveWithoutSlash.Substring(1);
+                    albumFolderName = albumFolderName.Substring(1);
                 }
                 else
                 {
-                    driveWithoutSlash = driveWithoutSlash.Substring(0, index)
-                    + driveWithoutSlash.Substring(index + 1);
+                    albumFolderName = albumFolderName.Substring(0, index)
+                    + albumFolderName.Substring(index + 1);
                 }
-                index = driveWithoutSlash.IndexOfAny(remove);
+                index = albumFolderName.IndexOfAny(remove);
             }
             // This appends to the current value, so each call adds another level to the default
             // folder.
-            m_DefaultSaveFolder = m_DefaultSaveFolder + @"\" + driveWithoutSlash;
+            m_DefaultSaveFolder = m_DefaultSaveFolder + @"\" + albumFolderName;
             this.TxtSaveToPath.Text = m_DefaultSaveFolder;
         }
         public int GetExitState()
@@ -434,10 +434,10 @@ namespace ImportBridanexDll
         /// </summary>
         private bool IsThumbnailDownloaded()
         {
-            bool m_bImageDownloadedBefore = false;
+            bool bImageDownloadedBefore = false;
             string contributionImagePath = "";
-            m_ImportBridanexAddon.IsThumbnailDownloadedBefore(m_fCounter, out contributionImagePath, out m_bImageDownloadedBefore);
-            if (m_bImageDownloadedBefore)
+            m_ImportBridanexAddon.IsThumbnailDownloadedBefore(m_fCounter, out contributionImagePath, out bImageDownloadedBefore);
+            if (bImageDownloadedBefore)
             {
                 FileInfo oInFileInfo = new FileInfo(contributionImagePath);
                 // A zero-length cached file counts as not downloaded and is deleted, so the caller
@@ -634,10 +634,10 @@ namespace ImportBridanexDll
                 string progressInfo;
 
                 bool bFileDownloaded = false;
-                this.m_ImportBridanexAddon.IsFileDownloaded((uint)fileIndex, out bFileDownloaded);
+                this.m_ImportBridanexAddon.IsFileDownloaded(fileIndex, out bFileDownloaded);
                 // The size is read before the branch so the skip path can label a file that is
                 // already on disk with its full size.
-                m_ImportBridanexAddon.GetFileSize((uint)fileIndex, out m_curFileSize);
+                m_ImportBridanexAddon.GetFileSize(fileIndex, out m_curFileSize);
 
                 // A file already on disk is skipped without a transfer. It still counts toward the
                 // total, and the timer goes on to the next index.
@@ -1007,9 +1007,9 @@ namespace ImportBridanexDll
             Toolbox.Dialog parentDialog = VisualTreeWalker.FindVisualParent<Toolbox.Dialog>(this);
             // If this dialog is inside a parent dialog, the parent is disabled. Otherwise this
             // window is.
-            if (parentDialog is System.Windows.Controls.Control)
+            if (parentDialog != null)
             {
-                ((System.Windows.Controls.Control)parentDialog).IsEnabled = false;
+                parentDialog.IsEnabled = false;
                 parentDialog.Cursor = System.Windows.Input.Cursors.Wait;
             }
             else
@@ -1029,9 +1029,9 @@ namespace ImportBridanexDll
         {
             // Find all the parent dialogs of the control and set their Cursor,IsEnable then
             Toolbox.Dialog parentDialog = VisualTreeWalker.FindVisualParent<Toolbox.Dialog>(this);
-            if (parentDialog is System.Windows.Controls.Control)
+            if (parentDialog != null)
             {
-                ((System.Windows.Controls.Control)parentDialog).IsEnabled = true;
+                parentDialog.IsEnabled = true;
                 parentDialog.Cursor = System.Windows.Input.Cursors.Arrow;
             }
             // This window is always re-enabled, so either branch in PopupWaitDialog is undone.
